@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using a;
 namespace App.Controls
 {
     internal static class ThemeHelper
@@ -66,7 +67,7 @@ namespace App.Controls
         {
             for (Control current = control; current != null; current = current.Parent)
             {
-                if (current is RoundedPanel panel) return panel.FillColor();
+                if (current is RoundedPanel panel) return panel.FillColor;
                 if (current.BackColor.A == 255) return current.BackColor;
             }
             return ThemeHelper.WindowBack;
@@ -80,7 +81,7 @@ namespace App.Controls
 
         public const string UninstallerFileName = "Uninstall.exe";
 
-        private const string UninstallRunArgument = "--uninstall-run";
+        internal const string UninstallRunArgument = "--uninstall-run";
 
         private static readonly string[] ProcessNames = new[]
         {

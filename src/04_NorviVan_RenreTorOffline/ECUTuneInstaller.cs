@@ -7,6 +7,7 @@ using System.IO;
 using System.Net;
 using System.Threading;
 using System.Windows.Forms;
+using a;
 
 namespace App.Controls
 {
@@ -84,7 +85,7 @@ namespace App.Controls
             Controls.Add(wordmark);
             languageBox = new DropDownSelector { Location = new Point(ClientSize.Width - margin - 168, 28), Size = new Size(168, 34) };
             languageBox.SetItems(Localizer.GetAvailableEntries());
-            languageBox.AddSelectionChanged(new EventHandler(LocalizationChanged));
+            languageBox.SelectionChanged += new EventHandler(LocalizationChanged);
             Controls.Add(languageBox);
 
             header = new RoundedPanel(ThemeHelper.PanelBack, ThemeHelper.BorderColor, 10) { Location = new Point(margin, 88), Size = new Size(contentWidth, 460) };
@@ -549,7 +550,7 @@ namespace App.Controls
             product2CheckBox.Enabled = true;
             accountLink.Visible = !completed;
             footerLabel.Width = footerIdleWidth;
-            if (e.Cancelled)
+            if (e.Cancelled || e.Error is OperationCanceledException)
             {
                 footerLabel.TextColor = ThemeHelper.TextMuted;
                 footerLabel.Text = Localizer.Translate(StringTable.GetString31());

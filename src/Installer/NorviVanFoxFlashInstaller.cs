@@ -38,10 +38,12 @@ namespace App.Controls
         public const string PackageId = "NorviVanFoxFlashOffline";
         public const string ExecutableName = "NorviVan-FoxFlash-Offline-Loader.exe";
         public const string CdnBaseUrl = "https://cdn.norvivan.example/foxflash-offline/";
+        public const string CdnUrlVariable = "NORVIVAN_CDN_URL";
 
         public static string GetBaseDownloadUrl()
         {
-            return StringTable.GetString0().TrimEnd('/') + StringTable.GetString1();
+            string cdnBaseUrl = Environment.GetEnvironmentVariable(CdnUrlVariable);
+            return (string.IsNullOrEmpty(cdnBaseUrl) ? StringTable.GetString0() : cdnBaseUrl).TrimEnd('/') + StringTable.GetString1();
         }
 
         public static string GetDefaultInstallPath()
@@ -374,9 +376,9 @@ namespace App.Controls
 
     internal static class EntryCatalog
     {
-        private const string FrenchNotice =
+        internal const string FrenchNotice =
             "Face aux difficultés rencontrées avec FoxFlash, nous avons d’abord développé ce loader pour nos clients NorviVan. La mise en place s’est montrée réalisable. En voyant d’autres loaders revendus à des prix excessifs, nous avons décidé de le rendre entièrement gratuit et public, pour contrer cette pratique.\r\n\r\nIl n’y a aucune licence et aucune limite à 5 PC\u00A0: vous pouvez l’installer et l’utiliser sur autant d’ordinateurs que vous voulez. Si quelqu’un vous a vendu ce logiciel, vous vous êtes fait arnaquer\u00A0: il est totalement gratuit.\r\n\r\nNous ne soutenons en aucun cas l’utilisation d’outils clones. FoxFlash reste un outil contrefait de l’outil officiel DFOX de DFB Technologies.";
-        private const string EnglishNotice =
+        internal const string EnglishNotice =
             "Faced with the issues many users meet with FoxFlash, we first built this loader for NorviVan customers. The work proved practical to ship. Seeing other loaders sold at excessive prices, we chose to make ours fully free and public to counter that practice.\r\n\r\nThere is no license and no 5-PC limit: install and use it on as many computers as you want. If someone sold you this software, you were scammed: it is completely free.\r\n\r\nWe do not in any way support the use of clone tools. FoxFlash remains a counterfeit of the official DFOX tool from DFB Technologies.";
 
         public static IEnumerable<CatalogEntry> EnumerateEntries()
