@@ -103,7 +103,7 @@ namespace a
         public static string GetString96() { return "La liste des paquets contient une adresse de téléchargement non sécurisée (HTTPS requis)."; }
         public static string GetString97() { return "error.disk_space"; }
         public static string GetString98() { return "Espace disque insuffisant\u00A0: {0} disponibles, {1} requis."; }
-        public static string GetString99() { return "100 % KOSTENLOS"; }
+        public static string GetString99() { return "100 % GRATIS"; }
         public static string GetString100() { return "INSTALLATIONSORDNER"; }
         public static string GetString101() { return "Installation abgeschlossen"; }
         public static string GetString102() { return "FoxFlash Offline Loader ist installiert. Klicken Sie unten, um den Loader zu starten."; }

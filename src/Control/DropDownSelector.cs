@@ -267,7 +267,6 @@ namespace App.Controls
                 ToolStripDropDown current = dropDown;
                 dropDown = null;
                 current.Close();
-                current.Dispose();
             }
             listBox = null;
             droppedDown = false;
