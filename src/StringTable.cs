@@ -1,7 +1,7 @@
+using App.Controls;
+
 namespace a
 {
-    using App.Controls;
-
     internal static class StringTable
     {
         public static string GetString0() { return AppInfo.CdnBaseUrl; }
