@@ -141,7 +141,7 @@ namespace App.Controls.Tests
                 Exception error = Record.Exception(() => PackageInstaller.InstallPackage(manifest, dir, reports.Add, () => false, true, false));
 
                 string expected = fault == "no space"
-                    ? Localizer.Format(StringTable.GetString97(), PackageInstaller.FormatByteSize(new DriveInfo(Path.GetPathRoot(dir)).AvailableFreeSpace), PackageInstaller.FormatByteSize(manifest.TotalSize))
+                    ? Localizer.Format(StringTable.GetString97(), PackageInstaller.FormatByteSize(new DriveInfo(Path.GetPathRoot(dir)).AvailableFreeSpace), PackageInstaller.FormatByteSize(manifest.Sections[0].TotalSize))
                     : Localizer.Translate(StringTable.GetString89());
                 Assert.Equal(expected, Ui.Call(typeof(InstallerForm), "DescribeError", error));
             }
