@@ -44,15 +44,22 @@ namespace App.Controls.Tests
         }
     }
 
-    public class WindowTests
+    public class WindowTests : IDisposable
     {
         private static readonly string[] Keys = Enumerable.Range(12, 86)
             .Where(i => i <= 35 && i != 13 || i >= 41 && i % 2 == 1)
             .Select(i => (string)Ui.Call(typeof(StringTable), "GetString" + i)).ToArray();
 
+        private readonly string savedLanguage = (string)Ui.Call(typeof(Localizer), "ReadSavedLanguage");
+
         public WindowTests()
         {
             Localizer.Initialize();
+        }
+
+        public void Dispose()
+        {
+            Ui.Call(typeof(Localizer), "SaveLanguage", savedLanguage);
         }
 
         [Fact]
