@@ -69,7 +69,7 @@ namespace App.Controls.Tests
         {
             using (InstallerForm form = new InstallerForm())
             {
-                typeof(InstallerForm).GetField("installRoot", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(form, dir);
+                Ui.Set(form, "installRoot", dir);
                 form.Show();
                 TransparentLabel spaceLine = Ui.Get<TransparentLabel>(form, "diskSpaceLabel");
                 Ui.PumpUntil(() => Ui.Get<ManifestDocument>(form, "manifest") != null);
@@ -84,6 +84,25 @@ namespace App.Controls.Tests
                 Assert.Equal(Served("NorviVan", path), Installed(path));
             foreach (string path in new[] { "bin/RenreTor.exe", "data/renretor.pak" })
                 Assert.Equal(Served("RenreTor", path), Installed(path));
+        }
+
+        [Fact]
+        public void AFolderThatHoldsTheInstallIsOfferedAReinstallThatNeedsNoMoreSpace()
+        {
+            Install(true, true);
+            using (InstallerForm form = new InstallerForm())
+            {
+                form.Show();
+                Ui.PumpUntil(() => Ui.Get<ManifestDocument>(form, "manifest") != null);
+                // What SelectFolderClick does once the user has chosen the folder.
+                Ui.Set(form, "installRoot", dir);
+                Ui.Call(form, "RefreshLanguageLabels");
+
+                string size = PackageInstaller.FormatByteSize(Ui.Get<ManifestDocument>(form, "manifest").TotalSize);
+                Assert.Equal(Localizer.Format(StringTable.GetString53(), size, PackageInstaller.FormatByteSize(0)), Ui.Get<TransparentLabel>(form, "diskSpaceLabel").Text);
+                Assert.Equal(Localizer.Translate(StringTable.GetString59()), Ui.Get<TransparentLabel>(form, "footerLabel").Text);
+                Assert.Equal(Localizer.Translate(StringTable.GetString61()), Ui.Get<ColorButton>(form, "installButton").Text);
+            }
         }
 
         [Fact]

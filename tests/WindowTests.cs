@@ -16,6 +16,11 @@ namespace App.Controls.Tests
             return (T)target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
         }
 
+        public static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+        }
+
         public static object Call(object target, string method, params object[] args)
         {
             Type type = target as Type ?? target.GetType();

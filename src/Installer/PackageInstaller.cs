@@ -96,7 +96,6 @@ namespace App.Controls
                 requiredBytes += Math.Max(0L, entry.Size - (existing.Exists ? existing.Length : 0L));
             }
 
-            requiredBytes = EnsureMinimumOne(requiredBytes);
             availableBytes = new DriveInfo(Path.GetPathRoot(root)).AvailableFreeSpace;
             return availableBytes >= requiredBytes;
         }
