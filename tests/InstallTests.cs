@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using a;
 using Xunit;
 
@@ -102,6 +104,40 @@ namespace App.Controls.Tests
                 Assert.Equal(Localizer.Format(StringTable.GetString53(), size, PackageInstaller.FormatByteSize(0)), Ui.Get<TransparentLabel>(form, "diskSpaceLabel").Text);
                 Assert.Equal(Localizer.Translate(StringTable.GetString59()), Ui.Get<TransparentLabel>(form, "footerLabel").Text);
                 Assert.Equal(Localizer.Translate(StringTable.GetString61()), Ui.Get<ColorButton>(form, "installButton").Text);
+            }
+        }
+
+        [Fact]
+        public void WithTheCdnUnreachableTheWindowSaysSoAndAnInstallEndsWithTheNetworkMessage()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int closedPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            string served = Environment.GetEnvironmentVariable(AppInfo.CdnUrlVariable);
+            Environment.SetEnvironmentVariable(AppInfo.CdnUrlVariable, "https://localhost:" + closedPort);
+            try
+            {
+                using (InstallerForm form = new InstallerForm())
+                {
+                    Ui.Set(form, "installRoot", dir);
+                    form.Show();
+                    TransparentLabel spaceLine = Ui.Get<TransparentLabel>(form, "diskSpaceLabel");
+                    Ui.PumpUntil(() => spaceLine.Text == Localizer.Translate(StringTable.GetString51()));
+
+                    string message = Ui.AnswerMessageBox(delegate
+                    {
+                        Ui.Get<ColorButton>(form, "installButton").PerformClick();
+                        Ui.PumpUntil(() => !Ui.Get<bool>(form, "installing"));
+                    });
+
+                    Assert.Equal(Localizer.Translate(StringTable.GetString35()), message);
+                    Assert.Equal(Localizer.Translate(StringTable.GetString33()), Ui.Get<TransparentLabel>(form, "footerLabel").Text);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(AppInfo.CdnUrlVariable, served);
             }
         }
 

@@ -40,6 +40,26 @@ namespace App.Controls.Tests
             Assert.True(done());
         }
 
+        // Runs the action and, each time a message box opens meanwhile, reads its text and closes it.
+        public static string AnswerMessageBox(Action action)
+        {
+            string message = null;
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                timer.Tick += delegate
+                {
+                    Form box = Application.OpenForms.OfType<Form>().FirstOrDefault(f => f.Modal);
+                    if (box == null) return;
+                    message = Get<string>(box, "msgbox_text");
+                    box.Close();
+                };
+                timer.Start();
+                action();
+            }
+
+            return message;
+        }
+
         public static IEnumerable<string> Texts(Control control)
         {
             yield return control.Text;
