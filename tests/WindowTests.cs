@@ -40,7 +40,8 @@ namespace App.Controls.Tests
             Assert.True(done());
         }
 
-        // Runs the action and, each time a message box opens meanwhile, reads its text and closes it.
+        // Runs the action and, each time a message box opens meanwhile, reads its text (Mono's MessageBoxForm
+        // keeps it in msgbox_text) and closes it.
         public static string AnswerMessageBox(Action action)
         {
             string message = null;
