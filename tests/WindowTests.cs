@@ -127,5 +127,12 @@ namespace App.Controls.Tests
             Localizer.Initialize();
             Assert.Equal("de", Localizer.CurrentLanguageCode);
         }
+
+        [Fact]
+        public void AFolderChosenAtTheRootOfADriveGetsTheLoaderFolderOnThatDrive()
+        {
+            string root = System.IO.Path.GetPathRoot(System.IO.Path.GetTempPath());
+            Assert.Equal(System.IO.Path.Combine(root, StringTable.GetString3()), AppInfo.ResolveInstallFolder(root));
+        }
     }
 }

@@ -59,10 +59,10 @@ namespace App.Controls
                 return GetDefaultInstallPath();
             }
 
-            string normalized = Path.GetFullPath(chosenPath.Trim())
-                .TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+            string fullPath = Path.GetFullPath(chosenPath.Trim());
+            string normalized = fullPath.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
 
-            return normalized;
+            return normalized.Length < Path.GetPathRoot(fullPath).Length ? Path.GetPathRoot(fullPath) : normalized;
         }
 
         public static string ResolveInstallFolder(string chosenPath)
