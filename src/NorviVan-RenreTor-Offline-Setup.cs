@@ -189,6 +189,7 @@ namespace App.Controls
             if (System.IO.Directory.Exists(installDir))
             {
                 DeleteDirectoryRecursive(installDir);
+                if (System.IO.Directory.Exists(installDir)) throw new System.IO.IOException(installDir);
             }
 
             string registryKey = StringTable.GetString221();
@@ -298,8 +299,8 @@ namespace App.Controls
                             if (directory == null) continue;
                             string fullDir = System.IO.Path.GetFullPath(directory)
                                 .TrimEnd(System.IO.Path.DirectorySeparatorChar);
-                            if (fullDir.StartsWith(rootDir, StringComparison.OrdinalIgnoreCase) ||
-                                fullDir.StartsWith(subDir, StringComparison.OrdinalIgnoreCase) ||
+                            if (fullDir.StartsWith(rootDir + System.IO.Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase) ||
+                                fullDir.StartsWith(subDir + System.IO.Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase) ||
                                 string.Equals(fullDir, rootDir, StringComparison.OrdinalIgnoreCase) ||
                                 string.Equals(fullDir, subDir, StringComparison.OrdinalIgnoreCase))
                             {
