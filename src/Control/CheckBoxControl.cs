@@ -92,6 +92,18 @@ namespace App.Controls
             base.OnKeyDown(e);
         }
 
+        protected override void OnGotFocus(EventArgs e)
+        {
+            Invalidate();
+            base.OnGotFocus(e);
+        }
+
+        protected override void OnLostFocus(EventArgs e)
+        {
+            Invalidate();
+            base.OnLostFocus(e);
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             ThemeHelper.ApplyQualitySettings(e.Graphics);

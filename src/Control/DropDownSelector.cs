@@ -11,7 +11,9 @@ namespace App.Controls
         private CatalogEntry selectedItem;
         private bool hovered;
         private bool droppedDown;
+        private bool closedByOwnClick;
         private ToolStripDropDown dropDown;
+        private ToolStripDropDown closedDropDown;
         private ListBox listBox;
 
         public event EventHandler SelectionChanged;
@@ -81,7 +83,24 @@ namespace App.Controls
         protected override void OnClick(EventArgs e)
         {
             base.OnClick(e);
+            if (closedByOwnClick)
+            {
+                closedByOwnClick = false;
+                return;
+            }
             ToggleDropDown();
+        }
+
+        protected override void OnGotFocus(EventArgs e)
+        {
+            Invalidate();
+            base.OnGotFocus(e);
+        }
+
+        protected override void OnLostFocus(EventArgs e)
+        {
+            Invalidate();
+            base.OnLostFocus(e);
         }
 
         protected override void OnKeyDown(KeyEventArgs e)
@@ -216,6 +235,7 @@ namespace App.Controls
             droppedDown = true;
             Invalidate();
             dropDown.Show(this, new Point(0, Height + 3));
+            closedDropDown?.Dispose();
             listBox.Focus();
         }
 
@@ -278,6 +298,7 @@ namespace App.Controls
             if (disposing)
             {
                 CloseDropDown();
+                closedDropDown?.Dispose();
                 itemFont.Dispose();
             }
             base.Dispose(disposing);
@@ -306,9 +327,11 @@ namespace App.Controls
 
         private void DropDown_Closed(object sender, ToolStripDropDownClosedEventArgs e)
         {
+            closedByOwnClick = e.CloseReason == ToolStripDropDownCloseReason.AppClicked && ClientRectangle.Contains(PointToClient(Cursor.Position));
             droppedDown = false;
             listBox = null;
             dropDown = null;
+            closedDropDown = (ToolStripDropDown)sender;
             Invalidate();
         }
     }

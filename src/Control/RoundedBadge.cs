@@ -22,6 +22,15 @@ namespace App.Controls
             Invalidate();
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                Font.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             ThemeHelper.ApplyQualitySettings(e.Graphics);
