@@ -61,8 +61,9 @@ namespace App.Controls
 
             string fullPath = Path.GetFullPath(chosenPath.Trim());
             string normalized = fullPath.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+            string root = Path.GetPathRoot(fullPath);
 
-            return normalized.Length < Path.GetPathRoot(fullPath).Length ? Path.GetPathRoot(fullPath) : normalized;
+            return normalized.Length < root.Length ? root : normalized;
         }
 
         public static string ResolveInstallFolder(string chosenPath)
