@@ -11,23 +11,6 @@ using a;
 
 namespace App.Controls
 {
-    [Marker]
-    internal sealed class MarkerAttribute : Attribute
-    {
-    }
-
-    [Marker]
-    [global::System.AttributeUsage(global::System.AttributeTargets.Module, AllowMultiple = false, Inherited = false)]
-    internal sealed class ModuleRevisionAttribute : Attribute
-    {
-        public readonly int Revision;
-
-        public ModuleRevisionAttribute(int revision)
-        {
-            Revision = revision;
-        }
-    }
-
     internal static class AppInfo
     {
         public const string ProductTitle = "NorviVan FoxFlash Offline Loader";
