@@ -1,6 +1,4 @@
-using App.Controls;
-
-namespace a
+namespace App.Controls
 {
     internal static class StringTable
     {

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using a;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]

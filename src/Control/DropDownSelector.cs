@@ -133,8 +133,8 @@ namespace App.Controls
                     }
                 }
             }
-            string text = selectedItem != null ? selectedItem.DisplayName : a.StringTable.GetString328();
-            Image flag = FlagImages.GetFlag(selectedItem != null ? selectedItem.LanguageCode : a.StringTable.GetString327());
+            string text = selectedItem != null ? selectedItem.DisplayName : StringTable.GetString328();
+            Image flag = FlagImages.GetFlag(selectedItem != null ? selectedItem.LanguageCode : StringTable.GetString327());
             e.Graphics.DrawImage(flag, 11, (Height - flag.Height) / 2, flag.Width, flag.Height);
             TextRenderer.DrawText(e.Graphics, text, itemFont, new Rectangle(38, 0, Width - 60, Height), ThemeHelper.TextPrimary, TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix | TextFormatFlags.VerticalCenter);
             using (Pen arrowPen = new Pen(ThemeHelper.TextMuted, 1.5f))

@@ -7,7 +7,6 @@ using System.Net.Cache;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
-using a;
 
 namespace App.Controls
 {

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using Microsoft.Win32;
-using a;
 
 namespace App.Controls
 {
