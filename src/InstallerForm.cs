@@ -20,10 +20,10 @@ namespace App.Controls
         private readonly TransparentLabel subtitleLabel;
         private readonly RoundedBadge badge;
         private readonly TransparentLabel descriptionLabel;
-        private readonly TransparentLabel pathCaption;
-        private readonly TransparentLabel destinationCaption;
-        private readonly TransparentLabel spaceLabel;
-        private readonly TransparentLabel finalPathLabel;
+        private readonly TransparentLabel featureLabel1;
+        private readonly TransparentLabel featureLabel2;
+        private readonly TransparentLabel featureLabel3;
+        private readonly TransparentLabel featureLabel4;
         private readonly TransparentLabel footerLabel;
         private DateTime startedUtc;
         private long lastProgressBytes;
@@ -37,11 +37,11 @@ namespace App.Controls
         private readonly ColorButton cancelButton;
         private readonly ImageThumbnail brandMark;
         private readonly ImageThumbnail wordmark;
-        private readonly LinkLabel accountLink;
+        private readonly LinkLabel websiteLink;
         private readonly DropDownSelector languageBox;
         private readonly CheckBoxControl product1CheckBox;
         private readonly CheckBoxControl product2CheckBox;
-        private readonly TransparentLabel pathValue;
+        private readonly TransparentLabel folderCaption;
         private readonly TransparentLabel pathBox;
         private readonly ColorButton selectFolderButton;
         private readonly TransparentLabel diskSpaceLabel;
@@ -110,7 +110,7 @@ namespace App.Controls
             y += 34;
             descriptionLabel = WireLabel(leftPane, leftX, y, leftWidth, 250, 10.5f, FontStyle.Regular, ThemeHelper.TextMuted);
             descriptionLabel.WordWrap = true;
-            accountLink = new LinkLabel
+            websiteLink = new LinkLabel
             {
                 Location = new Point(leftX, leftPane.Height - 56),
                 Size = new Size(leftWidth, 40),
@@ -123,25 +123,25 @@ namespace App.Controls
                 Font = ThemeHelper.CreateFont(10f, FontStyle.Regular),
                 LinkBehavior = LinkBehavior.HoverUnderline,
             };
-            accountLink.LinkClicked += delegate(object sender, LinkLabelLinkClickedEventArgs e) { OpenAccountLink(); };
-            leftPane.Controls.Add(accountLink);
+            websiteLink.LinkClicked += delegate(object sender, LinkLabelLinkClickedEventArgs e) { OpenWebsite(); };
+            leftPane.Controls.Add(websiteLink);
 
             int rightX = 28;
             int rightWidth = rightPane.Width - 56;
             int rowY = 36;
-            pathCaption = WireLabel(rightPane, rightX, rowY, rightWidth, 40, 10.5f, FontStyle.Regular, ThemeHelper.TextPrimary);
-            pathCaption.WordWrap = true;
+            featureLabel1 = WireLabel(rightPane, rightX, rowY, rightWidth, 40, 10.5f, FontStyle.Regular, ThemeHelper.TextPrimary);
+            featureLabel1.WordWrap = true;
             rowY += 42;
-            destinationCaption = WireLabel(rightPane, rightX, rowY, rightWidth, 40, 10.5f, FontStyle.Regular, ThemeHelper.TextPrimary);
-            destinationCaption.WordWrap = true;
+            featureLabel2 = WireLabel(rightPane, rightX, rowY, rightWidth, 40, 10.5f, FontStyle.Regular, ThemeHelper.TextPrimary);
+            featureLabel2.WordWrap = true;
             rowY += 42;
-            spaceLabel = WireLabel(rightPane, rightX, rowY, rightWidth, 40, 10.5f, FontStyle.Regular, ThemeHelper.TextPrimary);
-            spaceLabel.WordWrap = true;
+            featureLabel3 = WireLabel(rightPane, rightX, rowY, rightWidth, 40, 10.5f, FontStyle.Regular, ThemeHelper.TextPrimary);
+            featureLabel3.WordWrap = true;
             rowY += 42;
-            finalPathLabel = WireLabel(rightPane, rightX, rowY, rightWidth, 52, 10.5f, FontStyle.Regular, ThemeHelper.TextPrimary);
-            finalPathLabel.WordWrap = true;
+            featureLabel4 = WireLabel(rightPane, rightX, rowY, rightWidth, 52, 10.5f, FontStyle.Regular, ThemeHelper.TextPrimary);
+            featureLabel4.WordWrap = true;
             rowY += 56;
-            pathValue = WireLabel(rightPane, rightX, rowY, rightWidth, 18, 9f, FontStyle.Bold, ThemeHelper.TextMuted);
+            folderCaption = WireLabel(rightPane, rightX, rowY, rightWidth, 18, 9f, FontStyle.Bold, ThemeHelper.TextMuted);
             rowY += 18;
             pathBox = WireLabel(rightPane, rightX, rowY, rightWidth - 96 - 8, 32, 9.5f, FontStyle.Regular, ThemeHelper.TextPrimary);
             pathBox.WordWrap = true;
@@ -221,7 +221,7 @@ namespace App.Controls
 
             ApplyLanguage();
             RefreshLanguageLabels();
-            Shown += new EventHandler(ShownForm);
+            Shown += new EventHandler(InstallerFormShown);
         }
 
         private static TransparentLabel WireLabel(Control parent, int x, int y, int width, int height, float size, FontStyle style, Color color)
@@ -235,7 +235,7 @@ namespace App.Controls
         private void ApplyLanguage()
         {
             initializing = true;
-            try { languageBox.SelectItemByText(Localizer.CurrentLanguageCode); } finally { initializing = false; }
+            try { languageBox.SelectItemByCode(Localizer.CurrentLanguageCode); } finally { initializing = false; }
         }
 
         private void LocalizationChanged(object sender, EventArgs e)
@@ -252,18 +252,18 @@ namespace App.Controls
             subtitleLabel.Text = Localizer.Translate(StringTable.GetString15());
             badge.Text = Localizer.Translate(StringTable.GetString41());
             descriptionLabel.Text = Localizer.Translate(StringTable.GetString16());
-            pathCaption.Text = StringTable.GetString285() + Localizer.Translate(StringTable.GetString17());
-            destinationCaption.Text = StringTable.GetString285() + Localizer.Translate(StringTable.GetString18());
-            spaceLabel.Text = StringTable.GetString285() + Localizer.Translate(StringTable.GetString19());
-            finalPathLabel.Text = StringTable.GetString285() + Localizer.Translate(StringTable.GetString20());
-            pathValue.Text = Localizer.Translate(StringTable.GetString43());
+            featureLabel1.Text = StringTable.GetString285() + Localizer.Translate(StringTable.GetString17());
+            featureLabel2.Text = StringTable.GetString285() + Localizer.Translate(StringTable.GetString18());
+            featureLabel3.Text = StringTable.GetString285() + Localizer.Translate(StringTable.GetString19());
+            featureLabel4.Text = StringTable.GetString285() + Localizer.Translate(StringTable.GetString20());
+            folderCaption.Text = Localizer.Translate(StringTable.GetString43());
             pathBox.Text = installRoot;
             selectFolderButton.Text = Localizer.Translate(StringTable.GetString45());
             product1CheckBox.Text = Localizer.Translate(StringTable.GetString21());
             product2CheckBox.Text = Localizer.Translate(StringTable.GetString22());
             product1CheckBox.Invalidate();
             product2CheckBox.Invalidate();
-            UpdateAccountLink();
+            UpdateWebsiteLink();
             RefreshStatus();
             LayoutTitle();
             if (completed)
@@ -359,7 +359,7 @@ namespace App.Controls
             string path = (string)input[2];
             ManifestDocument package = PackageInstaller.FetchPackage(new Func<bool>(WorkerCancellationPending));
             worker.ReportProgress(2, new InstallProgress(2, Localizer.Translate(StringTable.GetString28()), 0L, 0L));
-            e.Result = PackageInstaller.InstallPackage(package, path, new Action<InstallProgress>(ReportInstallProgress), new Func<bool>(WorkerRunWorkerCompletedPending), includeProduct1, includeProduct2);
+            e.Result = PackageInstaller.InstallPackage(package, path, new Action<InstallProgress>(ReportInstallProgress), new Func<bool>(WorkerCancellationPending), includeProduct1, includeProduct2);
         }
 
         private void WorkerProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -531,7 +531,7 @@ namespace App.Controls
             lastProgressBytes = 0;
             emaBytesPerSecond = 0;
             emaStarted = false;
-            accountLink.Visible = false;
+            websiteLink.Visible = false;
             footerLabel.Width = footerBusyWidth;
             footerLabel.TextColor = ThemeHelper.TextMuted;
             footerLabel.Text = Localizer.Translate(StringTable.GetString28());
@@ -547,7 +547,7 @@ namespace App.Controls
             languageBox.Enabled = true;
             product1CheckBox.Enabled = true;
             product2CheckBox.Enabled = true;
-            accountLink.Visible = !completed;
+            websiteLink.Visible = !completed;
             footerLabel.Width = footerIdleWidth;
             if (e.Cancelled || e.Error is OperationCanceledException)
             {
@@ -669,19 +669,19 @@ namespace App.Controls
             Process.Start(new ProcessStartInfo(launcher) { WorkingDirectory = Path.GetDirectoryName(launcher), UseShellExecute = true });
         }
 
-        private void UpdateAccountLink()
+        private void UpdateWebsiteLink()
         {
             string text = Localizer.Translate(StringTable.GetString71());
-            accountLink.Links.Clear();
-            accountLink.Text = text;
+            websiteLink.Links.Clear();
+            websiteLink.Text = text;
             int start = text.IndexOf(StringTable.GetString303(), StringComparison.OrdinalIgnoreCase);
             if (start >= 0)
             {
-                accountLink.Links.Add(start, StringTable.GetString303().Length, StringTable.GetString227());
+                websiteLink.Links.Add(start, StringTable.GetString303().Length, StringTable.GetString227());
             }
         }
 
-        private static void OpenAccountLink()
+        private static void OpenWebsite()
         {
             try
             {
@@ -714,12 +714,12 @@ namespace App.Controls
             base.Dispose(disposing);
         }
 
-        private void ShownForm(object sender, EventArgs e)
+        private void InstallerFormShown(object sender, EventArgs e)
         {
-            ThreadPool.QueueUserWorkItem(new WaitCallback(WorkerStart));
+            ThreadPool.QueueUserWorkItem(new WaitCallback(LoadManifestInBackground));
         }
 
-        private void WorkerStart(object state)
+        private void LoadManifestInBackground(object state)
         {
             LoadManifest();
         }
@@ -732,11 +732,6 @@ namespace App.Controls
         private void ReportInstallProgress(InstallProgress progress)
         {
             worker.ReportProgress(progress.GetPercent(), progress);
-        }
-
-        private bool WorkerRunWorkerCompletedPending()
-        {
-            return worker.CancellationPending;
         }
 
         private void ShowManifestError()

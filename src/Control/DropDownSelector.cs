@@ -48,7 +48,7 @@ namespace App.Controls
             Invalidate();
         }
 
-        public void SelectItemByText(string code)
+        public void SelectItemByCode(string code)
         {
             for (int i = 0; i < items.Count; i++)
             {
