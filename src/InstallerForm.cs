@@ -84,7 +84,7 @@ namespace App.Controls
             Controls.Add(wordmark);
             languageBox = new DropDownSelector { Location = new Point(ClientSize.Width - margin - 168, 28), Size = new Size(168, 34) };
             languageBox.SetItems(Localizer.GetAvailableEntries());
-            languageBox.SelectionChanged += new EventHandler(LocalizationChanged);
+            languageBox.SelectionChanged += LocalizationChanged;
             Controls.Add(languageBox);
 
             header = new RoundedPanel(ThemeHelper.PanelBack, ThemeHelper.BorderColor, 10) { Location = new Point(margin, 88), Size = new Size(contentWidth, 460) };
@@ -152,7 +152,7 @@ namespace App.Controls
                 Size = new Size(96, 32),
                 Font = ThemeHelper.CreateFont(9.5f, FontStyle.Bold),
             };
-            selectFolderButton.Click += new EventHandler(SelectFolderClick);
+            selectFolderButton.Click += SelectFolderClick;
             rightPane.Controls.Add(selectFolderButton);
             rowY += 34;
             diskSpaceLabel = WireLabel(rightPane, rightX, rowY, rightWidth, 36, 9.5f, FontStyle.Regular, ThemeHelper.TextMuted);
@@ -172,7 +172,7 @@ namespace App.Controls
                 Size = new Size(160, 40),
                 Font = ThemeHelper.CreateFont(11f, FontStyle.Bold),
             };
-            installButton.Click += new EventHandler(InstallClick);
+            installButton.Click += InstallClick;
             rightPane.Controls.Add(installButton);
             AcceptButton = installButton;
             cancelButton = new ColorButton(StringTable.GetString36(), ThemeHelper.PanelBack, ThemeHelper.TextPrimary)
@@ -181,10 +181,10 @@ namespace App.Controls
                 Size = new Size(120, 40),
                 Font = ThemeHelper.CreateFont(10.5f, FontStyle.Bold),
             };
-            cancelButton.Click += new EventHandler(CancelClick);
+            cancelButton.Click += CancelClick;
             rightPane.Controls.Add(cancelButton);
 
-            successMark = new CheckIndicator { Location = new Point((this.header.Width - 88) / 2, 72), Size = new Size(88, 88), Visible = false };
+            successMark = new CheckIndicator { Location = new Point((header.Width - 88) / 2, 72), Size = new Size(88, 88), Visible = false };
             header.Controls.Add(successMark);
 
             completionTitle = WireLabel(header, 80, 184, header.Width - 160, 40, 20f, FontStyle.Bold, ThemeHelper.TextPrimary);
@@ -197,31 +197,31 @@ namespace App.Controls
 
             doneButton = new ColorButton(StringTable.GetString36(), ThemeHelper.NeonBright, ThemeHelper.DeepBlack)
             {
-                Location = new Point((this.header.Width - 280) / 2, 320),
+                Location = new Point((header.Width - 280) / 2, 320),
                 Size = new Size(280, 46),
                 Font = ThemeHelper.CreateFont(11.5f, FontStyle.Bold),
                 Visible = false,
             };
-            doneButton.Click += new EventHandler(DoneClick);
+            doneButton.Click += DoneClick;
             header.Controls.Add(doneButton);
 
             progressBar = new PercentBar { Location = new Point(margin, 560), Size = new Size(contentWidth, 6), Visible = false };
             Controls.Add(progressBar);
-            footerLabel = WireLabel(this, 36, 572, contentWidth, 36, 9.5f, FontStyle.Regular, ThemeHelper.TextMuted);
+            footerLabel = WireLabel(this, margin, 572, contentWidth, 36, 9.5f, FontStyle.Regular, ThemeHelper.TextMuted);
             footerLabel.WordWrap = true;
 
             footerIdleWidth = contentWidth;
             footerBusyWidth = contentWidth;
             worker.WorkerReportsProgress = true;
             worker.WorkerSupportsCancellation = true;
-            worker.DoWork += new DoWorkEventHandler(WorkerDoWork);
-            worker.ProgressChanged += new ProgressChangedEventHandler(WorkerProgressChanged);
-            worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(WorkerRunWorkerCompleted);
-            FormClosing += new FormClosingEventHandler(InstallerFormClosing);
+            worker.DoWork += WorkerDoWork;
+            worker.ProgressChanged += WorkerProgressChanged;
+            worker.RunWorkerCompleted += WorkerRunWorkerCompleted;
+            FormClosing += InstallerFormClosing;
 
             ApplyLanguage();
             RefreshLanguageLabels();
-            Shown += new EventHandler(InstallerFormShown);
+            Shown += InstallerFormShown;
         }
 
         private static TransparentLabel WireLabel(Control parent, int x, int y, int width, int height, float size, FontStyle style, Color color)
@@ -357,9 +357,9 @@ namespace App.Controls
             bool includeProduct1 = (bool)input[0];
             bool includeProduct2 = (bool)input[1];
             string path = (string)input[2];
-            ManifestDocument package = PackageInstaller.FetchPackage(new Func<bool>(WorkerCancellationPending));
+            ManifestDocument package = PackageInstaller.FetchPackage(WorkerCancellationPending);
             worker.ReportProgress(2, new InstallProgress(2, Localizer.Translate(StringTable.GetString28()), 0L, 0L));
-            e.Result = PackageInstaller.InstallPackage(package, path, new Action<InstallProgress>(ReportInstallProgress), new Func<bool>(WorkerCancellationPending), includeProduct1, includeProduct2);
+            e.Result = PackageInstaller.InstallPackage(package, path, ReportInstallProgress, WorkerCancellationPending, includeProduct1, includeProduct2);
         }
 
         private void WorkerProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -716,7 +716,7 @@ namespace App.Controls
 
         private void InstallerFormShown(object sender, EventArgs e)
         {
-            ThreadPool.QueueUserWorkItem(new WaitCallback(LoadManifestInBackground));
+            ThreadPool.QueueUserWorkItem(LoadManifestInBackground);
         }
 
         private void LoadManifestInBackground(object state)

@@ -79,9 +79,9 @@ namespace App.Controls
             if (!brandsMatch.Success)
                 return result;
 
-            foreach (object item in Regex.Matches(brandsMatch.Groups[1].Value, StringTable.GetString314(), RegexOptions.Singleline))
+            foreach (Match item in Regex.Matches(brandsMatch.Groups[1].Value, StringTable.GetString314(), RegexOptions.Singleline))
             {
-                string brandJson = ((Match)item).Value;
+                string brandJson = item.Value;
                 string brand = ReadString(brandJson, StringTable.GetString315());
                 string display = ReadString(brandJson, StringTable.GetString316()) ?? brand;
                 if (String.IsNullOrEmpty(brand)) continue;
@@ -100,9 +100,9 @@ namespace App.Controls
         private static List<ManifestEntry> ParseEntries(string json, string brand)
         {
             List<ManifestEntry> result = new List<ManifestEntry>();
-            foreach (object item in Regex.Matches(json, StringTable.GetString317(), RegexOptions.IgnoreCase | RegexOptions.Singleline))
+            foreach (Match item in Regex.Matches(json, StringTable.GetString317(), RegexOptions.IgnoreCase | RegexOptions.Singleline))
             {
-                string entryJson = ((Match)item).Value;
+                string entryJson = item.Value;
                 string path = ReadString(entryJson, StringTable.GetString318());
                 string url = ReadString(entryJson, StringTable.GetString319());
                 string sha256 = ReadString(entryJson, StringTable.GetString320());

@@ -69,7 +69,7 @@ namespace App.Controls
                 if (current is RoundedPanel panel) return panel.FillColor;
                 if (current.BackColor.A == 255) return current.BackColor;
             }
-            return ThemeHelper.WindowBack;
+            return WindowBack;
         }
     }
 

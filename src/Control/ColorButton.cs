@@ -78,7 +78,7 @@ namespace App.Controls
             {
                 fillColor = hovered ? (IsAccentColor() ? ThemeHelper.NeonHover : ControlPaint.Light(baseColor, 0.08f)) : baseColor;
             }
-            using (GraphicsPath path = ThemeHelper.RoundedRectanglePath(new Rectangle(0, 0, Width - 1, Height - 1), 8))
+            using (GraphicsPath path = ThemeHelper.RoundedRectanglePath(new Rectangle(0, 0, Width - 1, Height - 1), ThemeHelper.CornerRadius))
             {
                 using (SolidBrush fillBrush = new SolidBrush(fillColor))
                 {

@@ -122,7 +122,7 @@ namespace App.Controls
             }
             Rectangle bounds = new Rectangle(0, 0, Width - 1, Height - 1);
             Color borderColor = droppedDown || Focused ? ThemeHelper.AccentDim : (hovered ? Color.FromArgb(90, 90, 98) : ThemeHelper.BorderColor);
-            using (GraphicsPath path = ThemeHelper.RoundedRectanglePath(bounds, 8))
+            using (GraphicsPath path = ThemeHelper.RoundedRectanglePath(bounds, ThemeHelper.CornerRadius))
             {
                 using (SolidBrush fillBrush = new SolidBrush(ThemeHelper.ControlBack))
                 {

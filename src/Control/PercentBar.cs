@@ -25,7 +25,7 @@ namespace App.Controls
             }
             set
             {
-                int clamped = Math.Max(0, Math.Min(10000, value));
+                int clamped = Math.Max(0, Math.Min(MaxValue, value));
                 if (this.value != clamped)
                 {
                     this.value = clamped;
@@ -50,7 +50,7 @@ namespace App.Controls
             }
             if (value > 0)
             {
-                int fillWidth = Math.Max(Height, (int)((Width - 1) * ((double)value / 10000.0)));
+                int fillWidth = Math.Max(Height, (int)((Width - 1) * ((double)value / MaxValue)));
                 using (GraphicsPath fillPath = ThemeHelper.RoundedRectanglePath(new Rectangle(0, 0, fillWidth, Height - 1), Height / 2))
                 {
                     using (SolidBrush fillBrush = new SolidBrush(ThemeHelper.NeonBright))
