@@ -373,10 +373,10 @@ namespace App.Controls
 
         private string FormattedProgress(InstallProgress progress)
         {
-            bool preparing = String.Equals(progress.GetStatus(), StringTable.GetString183(), StringComparison.Ordinal);
-            bool verifying = String.Equals(progress.GetStatus(), StringTable.GetString184(), StringComparison.Ordinal);
-            bool copying = String.Equals(progress.GetStatus(), StringTable.GetString185(), StringComparison.Ordinal);
-            if (!copying && !verifying && !preparing) return DescribeStage(progress.GetStatus());
+            bool preparing = String.Equals(progress.GetStage(), StringTable.GetString183(), StringComparison.Ordinal);
+            bool verifying = String.Equals(progress.GetStage(), StringTable.GetString184(), StringComparison.Ordinal);
+            bool downloading = String.Equals(progress.GetStage(), StringTable.GetString185(), StringComparison.Ordinal);
+            if (!downloading && !verifying && !preparing) return DescribeStage(progress.GetStage());
             if (preparing && progress.GetBytesDone() <= 0 && !emaStarted)
             {
                 lastProgressBytes = 0;
@@ -384,7 +384,7 @@ namespace App.Controls
                 return Localizer.Translate(StringTable.GetString79());
             }
             DateTime now = DateTime.UtcNow;
-            if (copying && progress.GetBytesDone() > lastProgressBytes)
+            if (downloading && progress.GetBytesDone() > lastProgressBytes)
             {
                 double seconds = (now - lastProgressUtc).TotalSeconds;
                 long deltaBytes = progress.GetBytesDone() - lastProgressBytes;
@@ -749,7 +749,7 @@ namespace App.Controls
         private long totalBytes;
 
         public int GetPercent() { return percent; }
-        public string GetStatus() { return stage; }
+        public string GetStage() { return stage; }
         public long GetBytesDone() { return processedBytes; }
         public long GetBytesTotal() { return totalBytes; }
 

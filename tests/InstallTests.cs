@@ -174,7 +174,7 @@ namespace App.Controls.Tests
 
             Install(true, false);
 
-            Assert.Equal(before + partial, reports.First(p => p.GetStatus() == StringTable.GetString185()).GetBytesDone());
+            Assert.Equal(before + partial, reports.First(p => p.GetStage() == StringTable.GetString185()).GetBytesDone());
             Assert.Equal(Served("NorviVan", "data/foxflash.pak"), Installed("data/foxflash.pak"));
         }
 

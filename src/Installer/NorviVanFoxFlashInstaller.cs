@@ -30,8 +30,8 @@ namespace App.Controls
 
         public static string GetDefaultInstallPath()
         {
-            string platform = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86);
-            return Path.Combine(platform, StringTable.GetString2(), StringTable.GetString3());
+            string programFiles = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86);
+            return Path.Combine(programFiles, StringTable.GetString2(), StringTable.GetString3());
         }
 
         public static string ResolveInstallPath(string chosenPath)
