@@ -380,33 +380,33 @@ namespace App.Controls
             yield return CreateEntry(StringTable.GetString177(), StringTable.GetString518(), StringTable.GetString3(), StringTable.GetString360(), StringTable.GetString361(), StringTable.GetString362(), StringTable.GetString493(), StringTable.GetString494(), StringTable.GetString365(), StringTable.GetString366(), StringTable.GetString367(), StringTable.GetString368(), StringTable.GetString369(), StringTable.GetString370(), StringTable.GetString371(), StringTable.GetString372(), StringTable.GetString373(), StringTable.GetString374(), StringTable.GetString375(), StringTable.GetString495(), StringTable.GetString377(), StringTable.GetString496(), StringTable.GetString497(), StringTable.GetString379());
         }
 
-        private static CatalogEntry CreateEntry(string languageCode, string displayName, string text1, string text2, string text3, string text4, string text5, string text6, string text7, string text8, string text9, string text10, string text11, string text12, string text13, string text14, string text15, string text16, string text17, string text18, string text19, string text20, string text21, string text22)
+        private static CatalogEntry CreateEntry(string languageCode, string displayName, string title, string subtitle, string notice, string feature1, string feature2, string feature3, string feature4, string product1, string product2, string installButton, string cancelButton, string installAgainButton, string closeButton, string readyFooter, string downloadingFooter, string finishingFooter, string extractingFooter, string cancelledFooter, string cancellingFooter, string failedFooter, string doneFooter, string networkError)
         {
             Dictionary<string, string> values = new Dictionary<string, string>
             {
                 { StringTable.GetString12(), StringTable.GetString13() },
-                { StringTable.GetString14(), text1 },
-                { StringTable.GetString15(), text2 },
-                { StringTable.GetString16(), text3 },
-                { StringTable.GetString17(), text4 },
-                { StringTable.GetString18(), text5 },
-                { StringTable.GetString19(), text6 },
-                { StringTable.GetString20(), text7 },
-                { StringTable.GetString21(), text8 },
-                { StringTable.GetString22(), text9 },
-                { StringTable.GetString23(), text10 },
-                { StringTable.GetString24(), text11 },
-                { StringTable.GetString25(), text12 },
-                { StringTable.GetString26(), text13 },
-                { StringTable.GetString27(), text14 },
-                { StringTable.GetString28(), text15 },
-                { StringTable.GetString29(), text16 },
-                { StringTable.GetString30(), text17 },
-                { StringTable.GetString31(), text18 },
-                { StringTable.GetString32(), text19 },
-                { StringTable.GetString33(), text20 },
-                { StringTable.GetString34(), text21 },
-                { StringTable.GetString35(), text22 }
+                { StringTable.GetString14(), title },
+                { StringTable.GetString15(), subtitle },
+                { StringTable.GetString16(), notice },
+                { StringTable.GetString17(), feature1 },
+                { StringTable.GetString18(), feature2 },
+                { StringTable.GetString19(), feature3 },
+                { StringTable.GetString20(), feature4 },
+                { StringTable.GetString21(), product1 },
+                { StringTable.GetString22(), product2 },
+                { StringTable.GetString23(), installButton },
+                { StringTable.GetString24(), cancelButton },
+                { StringTable.GetString25(), installAgainButton },
+                { StringTable.GetString26(), closeButton },
+                { StringTable.GetString27(), readyFooter },
+                { StringTable.GetString28(), downloadingFooter },
+                { StringTable.GetString29(), finishingFooter },
+                { StringTable.GetString30(), extractingFooter },
+                { StringTable.GetString31(), cancelledFooter },
+                { StringTable.GetString32(), cancellingFooter },
+                { StringTable.GetString33(), failedFooter },
+                { StringTable.GetString34(), doneFooter },
+                { StringTable.GetString35(), networkError }
             };
 
             foreach (KeyValuePair<string, string> pair in GetOverrides(languageCode))
